@@ -1,0 +1,9 @@
+namespace DYMO.CrossPlatform.Services.Interfaces
+{
+	public enum ETransactionState
+	{
+		Pending,
+		Committed,
+		Rollbacked
+	}
+}
