@@ -384,8 +384,8 @@ namespace DYMO.Windows.DCDesktop.Controls.LabelEditing
                     {
                         para.Inlines.Add(CreateRun(span, null));
                     }
-                    Document.Blocks.Add(para);
                 }
+                Document.Blocks.Add(para);
             }
 
             // Done after the lines are added, since it edits the first run of the first paragraph.
@@ -962,6 +962,7 @@ namespace DYMO.Windows.DCDesktop.Controls.LabelEditing
             //do we have adjustments to make to make to mapped information - no. it's preserved in the span :)
             bool reAutofit = false;
             float fs = 13;
+            ETextFitMode fitMode = FormattedText.FitMode;
             //so we are about to try to autofit - should be using some static specifically for thsi because of this empty text
             if (FormattedText.FitMode != ETextFitMode.AutoFitAll && FormattedText.ToString().Trim().Length == 0)
             {
@@ -1029,7 +1030,7 @@ namespace DYMO.Windows.DCDesktop.Controls.LabelEditing
                 if (reAutofit)
                 {
                     // Restores the fit mode and font size saved before the drop.
-                    FormattedText.FitMode = ETextFitMode.None;
+                    FormattedText.FitMode = fitMode;
                     FormattedText.AllTextSpans.First().FontInformation.FontSize = fs;
                 }
                 else
