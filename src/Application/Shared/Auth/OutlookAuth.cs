@@ -42,7 +42,7 @@ namespace DYMO.Application.Shared.Auth
 		/// <summary>
 		/// Static, so every instance shares one token cache until OnClearAuthTokens replaces it.
 		/// </summary>
-		private static PublicClientApplication _publicClientApp = new PublicClientApplication(CLIENT_ID);
+		private static IPublicClientApplication _publicClientApp = PublicClientApplicationBuilder.Create(CLIENT_ID).Build();
 
 		#endregion //Properties
 
@@ -60,7 +60,8 @@ namespace DYMO.Application.Shared.Auth
 			try
 			{
 				//First try to get a cached one
-				authResult = await _publicClientApp.AcquireTokenSilentAsync(authScopes, _publicClientApp.Users.FirstOrDefault());
+				IEnumerable<IAccount> accounts = await _publicClientApp.GetAccountsAsync();
+				authResult = await _publicClientApp.AcquireTokenSilent(authScopes, accounts.FirstOrDefault()).ExecuteAsync();
 			}
 			catch (MsalUiRequiredException ex)
 			{
@@ -69,10 +70,11 @@ namespace DYMO.Application.Shared.Auth
 				{
 					//Uh Oh, no cached token...
 					//Try to get one from the Identity Service.
-					UIParent uiParent = new UIParent(new WindowInteropHelper(System.Windows.Application.Current.MainWindow).Handle);
+					IntPtr parentWindow = new WindowInteropHelper(System.Windows.Application.Current.MainWindow).Handle;
 					// ConfigureAwait(false) lets the rest of the method run off the UI thread.
-					authResult = await _publicClientApp.AcquireTokenAsync(authScopes, 
-						uiParent)
+					authResult = await _publicClientApp.AcquireTokenInteractive(authScopes)
+						.WithParentActivityOrWindow(parentWindow)
+						.ExecuteAsync()
 						.ConfigureAwait(false);
 				}
 				catch (MsalException msalEx)
@@ -107,7 +109,7 @@ namespace DYMO.Application.Shared.Auth
 		private void OnClearAuthTokens(object obj)
 		{
 			// Making a new client drops the old in-memory token cache and signed-in users.
-			_publicClientApp = new PublicClientApplication(CLIENT_ID);
+			_publicClientApp = PublicClientApplicationBuilder.Create(CLIENT_ID).Build();
 		}
 
 
