@@ -41,7 +41,7 @@ namespace DYMO.Application.Shared.Helpers
 
         public AddressFixer()
         {
-            _uspsClient = new RestClient(USPS_API_HOST);
+            _uspsClient = new RestClient(Environment.GetEnvironmentVariable("DYMO_USPS_URL") ?? USPS_API_HOST);
         }
 
         /// <summary>

@@ -54,7 +54,7 @@ namespace DYMO.Application.Shared.Helpers
 		/// </summary>
 		public GoogleContactsHelper()
 		{
-			_googleClient = new RestClient(GOOGLE_CLIENT_URL);
+			_googleClient = new RestClient(Environment.GetEnvironmentVariable("DYMO_GOOGLE_URL") ?? GOOGLE_CLIENT_URL);
 		}
 
 		/// <summary>

@@ -23,6 +23,7 @@ namespace DYMO.Application.Shared.Helpers.Outlook
 		private const string CONTACTS_ENDPOINT = "/me/contacts";
 
 		private RestClient _outlookClient;
+		private string _outlookClientUrl;
 
 		/// <summary>
 		/// Gets the specific provider 
@@ -44,7 +45,8 @@ namespace DYMO.Application.Shared.Helpers.Outlook
 		/// </summary>
 		public OutlookContactsHelper()
 		{
-			_outlookClient = new RestClient(OUTLOOK_CLIENT_URL);
+			_outlookClientUrl = Environment.GetEnvironmentVariable("DYMO_OUTLOOK_URL") ?? OUTLOOK_CLIENT_URL;
+			_outlookClient = new RestClient(_outlookClientUrl);
 		}
 
 		/// <summary>
@@ -113,7 +115,7 @@ namespace DYMO.Application.Shared.Helpers.Outlook
 						{
 							// The next link is an absolute URL, but the client already holds the
 							// base URL, so the prefix is removed to form a relative path.
-							nextRequestPath = nextRequestPath.Replace(OUTLOOK_CLIENT_URL, string.Empty);
+							nextRequestPath = nextRequestPath.Replace(_outlookClientUrl, string.Empty);
 						}
 					}
 					else
