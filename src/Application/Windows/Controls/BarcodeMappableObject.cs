@@ -1,4 +1,3 @@
-using DYMO.Application.AllPlatforms.Helpers;
 using DYMO.Application.Windows.MarkupExtensions;
 using DYMO.LabelAPI;
 using DYMO.LabelAPI.Interfaces;

@@ -6,6 +6,7 @@ using System.Windows.Data;
 using System.Windows.Media;
 using DYMO.LabelAPI.Interfaces;
 using DYMO.LabelAPI;
+using Brushes = System.Windows.Media.Brushes;
 using DYMO.Controls.Windows.Controls;
 using GongSolutions.Wpf.DragDrop;
 

@@ -7,6 +7,7 @@ using System.Windows.Controls;
 using DYMO.CrossPlatform.Common.Enums;
 using DYMO.CrossPlatform.Common.Helpers;
 using DYMO.LabelAPI;
+using Brushes = System.Windows.Media.Brushes;
 
 namespace DYMO.Application.Windows.Controls
 {
