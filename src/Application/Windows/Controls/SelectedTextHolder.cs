@@ -100,18 +100,21 @@ namespace DYMO.Application.Windows.Controls
 					LineTextSpan lineTextSpan = FormattedText.LineTextSpans[line];
 					if (line == EndPoint.LineNumber)
 					{
-						for (int span = EndPoint.SpanNumber; span >= 0; span--)
+						for (int span = EndPoint.SpanNumber; span >= (line == StartPoint.LineNumber ? StartPoint.SpanNumber : 0); span--)
 						{
 							TextSpan textSpan = lineTextSpan.TextSpans[span];
-							if (span < EndPoint.SpanNumber)
+							if (line == StartPoint.LineNumber && span == StartPoint.SpanNumber && StartPoint.CharacterNumber > 0)
+							{
+								textSpan.Text = textSpan.Text.Substring(0, StartPoint.CharacterNumber);
+							}
+							else if (span < EndPoint.SpanNumber)
 							{
 								lineTextSpan.TextSpans.Remove(textSpan);
 							}
 							else if (span == EndPoint.SpanNumber)
 							{
-								// An end point at or next to the span's last character drops the
-								// whole span.
-								if (EndPoint.CharacterNumber + 1 >= textSpan.Text.Length)
+								// An end point at the span's end drops the whole span.
+								if (EndPoint.CharacterNumber >= textSpan.Text.Length)
 								{
 									lineTextSpan.TextSpans.Remove(textSpan);
 								}
