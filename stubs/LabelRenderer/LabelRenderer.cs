@@ -122,23 +122,12 @@ namespace DYMO.LabelAPI
 		}
 
 		/// <summary>
-		/// The object's layout in device pixels. A barcode or QR code object with a resolution hint
-		/// is laid on whole pixels of that resolution, scaled to this one.
+		/// The object's layout in device pixels.
 		/// </summary>
 		private SKRect PixelRect(ILabelObject labelObject)
 		{
-			DYMORect inches = labelObject.Layout.Rect;
-			float? hint = BarcodeHelper.PixelsPerInchHint(labelObject);
-			if (hint == null)
-			{
-				DYMORect pixels = inches * PixelsPerInch;
-				return SKRect.Create(pixels.X, pixels.Y, pixels.Size.Width, pixels.Size.Height);
-			}
-			float factor = PixelsPerInch / hint.Value;
-			DYMORect hinted = inches * hint.Value;
-			return SKRect.Create(
-				(float)Math.Round(hinted.X) * factor, (float)Math.Round(hinted.Y) * factor,
-				(float)Math.Round(hinted.Size.Width) * factor, (float)Math.Round(hinted.Size.Height) * factor);
+			DYMORect pixels = labelObject.Layout.Rect * PixelsPerInch;
+			return SKRect.Create(pixels.X, pixels.Y, pixels.Size.Width, pixels.Size.Height);
 		}
 
 		private void DrawText(SkiaDrawingContext context, ILabelObject labelObject)
