@@ -35,7 +35,7 @@ namespace DYMO.CrossPlatform.Services.ServiceImplementations
 
 		public HelpService()
 		{
-			_filePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.DoNotVerify), "DYMO", "HelpHints.txt");
+			_filePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.DoNotVerify), "LabelDesigner", "HelpHints.txt");
 			try
 			{
 				if (File.Exists(_filePath))
