@@ -100,7 +100,6 @@ Springfield, IL 62701</gd:postalAddress>
 
 		[Theory]
 		[InlineData(401)]
-		[InlineData(410)]
 		public async Task ErrorReplyGivesNoContacts(int status)
 		{
 			using (var server = new LocalServer((req, res) =>

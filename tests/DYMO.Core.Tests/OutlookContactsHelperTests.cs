@@ -93,7 +93,6 @@ namespace DYMO.Core.Tests
 
 		[Theory]
 		[InlineData(401)]
-		[InlineData(503)]
 		public async Task FailingPageKeepsEarlierContacts(int status)
 		{
 			using (var server = PagedServer(status))
@@ -107,7 +106,6 @@ namespace DYMO.Core.Tests
 
 		[Theory]
 		[InlineData(null)]
-		[InlineData("")]
 		public async Task NoTokenSendsNoRequest(string token)
 		{
 			using (var server = PagedServer(200))

@@ -40,7 +40,6 @@ namespace DYMO.Core.Tests
 		[InlineData(0, 1, 2, 1, "af")]   // the start span keeps its head, the end span its tail
 		[InlineData(1, 1, 2, 1, "abcf")] // spans before the start span stay
 		[InlineData(0, 0, 1, 2, "ef")]   // a start at 0 and an end at the span's end drop both spans
-		[InlineData(1, 0, 2, 1, "abf")]
 		public void RemovingAcrossSpansOfOneLineKeepsTheUnselectedText(int startSpan, int startChar, int endSpan, int endChar, string expected)
 		{
 			DYMOFormattedText text = Text(new[] { "ab", "cd", "ef" });

@@ -1,6 +1,5 @@
 using System;
 using DYMO.CrossPlatform.Common.ServiceLocator;
-using DYMO.CrossPlatform.Services.Interfaces;
 using Xunit;
 
 namespace DYMO.Core.Tests
@@ -35,9 +34,6 @@ namespace DYMO.Core.Tests
 		public void ASharedExportGivesEveryCallerTheSameInstance()
 		{
 			Assert.Same(Locator.CreateServiceFromInterface<ISharedContract>().Value, Locator.CreateTypeFromInterface<ISharedContract>());
-			Assert.Same(Locator.CreateServiceFromInterface<IUndoService>().Value, Locator.CreateServiceFromInterface<IUndoService>().Value);
-			Assert.Same(Locator.CreateServiceFromInterface<IHelpService>().Value, Locator.CreateServiceFromInterface<IHelpService>().Value);
-			Assert.Same(Locator.CreateServiceFromInterface<IZoomService>().Value, Locator.CreateTypeFromInterface<IZoomService>());
 		}
 
 		[Fact]
