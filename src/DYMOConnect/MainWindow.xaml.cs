@@ -8,6 +8,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
+using System.Windows.Threading;
 using DYMO.Application.Windows.AttachedProperties;
 using DYMO.Application.Windows.Controls;
 using DYMO.CrossPlatform.Common.ServiceLocator;
@@ -53,7 +54,8 @@ namespace DYMO.DCDesktop
 			horizontalRuler.ChipTarget = this;
 			verticalRuler.ChipTarget = this;
 			SelectionEvents.AddSelectItemsHandler(labelMapping, LabelMapping_SelectItems);
-			ZoomService.PropertyChanged += (s, e) => UpdateChips();
+			// After the overlay and the viewer have taken the new zoom level and been laid out.
+			ZoomService.PropertyChanged += (s, e) => Dispatcher.BeginInvoke(new Action(UpdateChips), DispatcherPriority.Loaded);
 		}
 
 		public ILabel<ILayoutManager> Label { get; private set; }

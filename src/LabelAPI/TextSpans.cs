@@ -44,12 +44,12 @@ namespace DYMO.LabelAPI
 	}
 
 	/// <summary>
-	/// A span filled from a data column; its text stays empty until a value fills it.
+	/// A span filled from a data column; its text is the column name until a value fills it.
 	/// </summary>
 	public class DataMappingTextSpan : FixedTextSpan
 	{
 		public DataMappingTextSpan(string columnName, FontInfo fontInformation, ETextFitMode fitMode)
-			: base(string.Empty, fontInformation, fitMode)
+			: base(columnName, fontInformation, fitMode)
 		{
 			ColumnName = columnName;
 		}

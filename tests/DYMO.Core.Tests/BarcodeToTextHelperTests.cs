@@ -20,7 +20,7 @@ namespace DYMO.Core.Tests
 			TextSpan[] spans = text.FormattedText.AllTextSpans.ToArray();
 			Assert.Equal(new[] { typeof(TextSpan), typeof(DataMappingTextSpan), typeof(TextSpan) }, spans.Select(s => s.GetType()));
 			Assert.Equal("Code", ((DataMappingTextSpan)spans[1]).ColumnName);
-			Assert.Equal("ID-/x", text.FormattedText.ToString());
+			Assert.Equal("ID-Code/x", text.FormattedText.ToString());
 
 			MultiDataString back = Assert.IsType<MultiDataString>(BarcodeToTextHelper.DataStringFromFormattedText(text.FormattedText));
 			Assert.Equal(new[] { "ID-", "Code", "/x" }, back.Items.Select(i => i.Text));

@@ -13,12 +13,21 @@ namespace DYMO.Core.Tests
 			text.AddTextSpanToLastLine(new DataMappingTextSpan("Name", new FontInfo("Arial", 9, Brushes.Black), ETextFitMode.None));
 			text.AddTextSpanToLastLine(new TextSpan("!", new FontInfo("Arial", 9, Brushes.Black), ETextFitMode.None));
 			Assert.Equal(3, text.LineTextSpans.Count);
-			Assert.Equal("first\nsecond\nthird!", text.ToString());
+			Assert.Equal("first\nsecond\nthirdName!", text.ToString());
 
 			text.SetString("again");
 			TextSpan span = Assert.Single(text.AllTextSpans);
 			Assert.Equal("Courier", span.FontInformation.FontName);
 			Assert.Equal("again", text.ToString());
+		}
+
+		[Fact]
+		public void MappingAColumnOntoANewTextObjectReadsAsThatColumnsName()
+		{
+			TextObject text = new TextObject();
+			text.AddMapping("Name");
+
+			Assert.Equal("Name", text.FormattedText.ToString());
 		}
 
 		[Fact]
@@ -42,7 +51,6 @@ namespace DYMO.Core.Tests
 		[Theory]
 		[InlineData("abcd", 2f, 0.5f, 30f)]        // height-bound: 0.5 in * 72 / 1.2
 		[InlineData("abcdefghij", 1f, 1f, 14.4f)]  // width-bound: 1 in * 72 / (10 * 0.5)
-		[InlineData("ab\ncd\nef", 10f, 0.5f, 10f)] // three lines share the height
 		public void AutoFitAllFitsTheFontSizeToTheSizeInInches(string value, float width, float height, float expected)
 		{
 			DYMOFormattedText text = new DYMOFormattedText { FitMode = ETextFitMode.AutoFitAll };

@@ -43,7 +43,7 @@ namespace DYMO.Application.Windows.Controls {
                     break;
                 case EBubblePlacement.AboveCentered:
                     horizontal = (targetSize.Width - popupSize.Width) / 2;
-                    vertical = -targetSize.Height;
+                    vertical = -popupSize.Height;
                     break;
                 case EBubblePlacement.RightCentered:
                     horizontal = targetSize.Width;

@@ -133,14 +133,15 @@ namespace DYMO.Application.Windows.Controls
         }
 
         /// <summary>
-        /// Converts the object's inch layout to scaled pixels at the default Resolution and offsets
-        /// it by the viewer's position within this control.
+        /// Converts the object's inch layout to scaled pixels at the default Resolution, multiplies
+        /// it by ZoomLevel as the overlay does, and offsets it by the viewer's position within this
+        /// control.
         /// </summary>
         public Rect GetRectOfLabelObject(ILabelObject lo)
         {
             var pt = WindowsResolutionHelper.ToPoint(WindowsResolutionHelper.ToScaledPixelFromInches(lo.Layout.OriginLocation, new DYMO.LabelAPI.Resolution()));
             var size = WindowsResolutionHelper.ToScaledPixelFromInches(lo.Layout.Size, new DYMO.LabelAPI.Resolution());
-            return new Rect(labelViewerControl.TranslatePoint(pt, this), new Size(size.Width, size.Height));
+            return new Rect(labelViewerControl.TranslatePoint(new Point(pt.X * ZoomLevel, pt.Y * ZoomLevel), this), new Size(size.Width * ZoomLevel, size.Height * ZoomLevel));
         }
 
         private void UpdateMappableObjects()
