@@ -41,7 +41,13 @@ namespace DYMO.DCDesktop
 			Chips = new List<Chip>();
 			Label = CreateLabel();
 			_labelService.CurrentLabel = Label;
-			LabelObjectTabs = Label.LayoutManager.LabelObjects.ToDictionary(TabName);
+			IPreferenceService preferences = ServiceLocator.Instance.CreateServiceFromInterface<IPreferenceService>().Value;
+			LabelObjectTabs = new ILabelObject[]
+			{
+				preferences.GetDefaultLabelObject<ITextObject>(), preferences.GetDefaultLabelObject<IAddressObject>(),
+				preferences.GetDefaultLabelObject<IDateTimeObject>(), preferences.GetDefaultLabelObject<ICounterObject>(),
+				preferences.GetDefaultLabelObject<IBarcodeObject>(), preferences.GetDefaultLabelObject<IQRCodeObject>()
+			}.Select(d => Label.LayoutManager.LabelObjects.FirstOrDefault(o => o.GetType() == d.GetType()) ?? d).ToDictionary(TabName);
 
 			string[] args = Environment.GetCommandLineArgs();
 			DataTable table = args.Length > 1 ? ReadCsv(args[1]) : new DataTable();
@@ -67,7 +73,8 @@ namespace DYMO.DCDesktop
 		public DataView Rows { get; private set; }
 
 		/// <summary>
-		/// One tab per object kind on the label, named after the kind.
+		/// One tab per object kind of the model, named after the kind: the label's object of that
+		/// kind, or a default one where the label holds none.
 		/// </summary>
 		public Dictionary<string, ILabelObject> LabelObjectTabs { get; private set; }
 
@@ -218,19 +225,9 @@ namespace DYMO.DCDesktop
 			ZoomService.IncrementZoom(EZoomDirection.Out);
 		}
 
-		private void ShowDesignPageHelpTips_Executed(object sender, ExecutedRoutedEventArgs e)
-		{
-			_helpService.ShowHelpTips(EHelpTipsPage.DesignPage);
-		}
-
 		private void ShowDataMappingPageHelpTips_Executed(object sender, ExecutedRoutedEventArgs e)
 		{
 			_helpService.ShowHelpTips(EHelpTipsPage.DataMappingPage);
-		}
-
-		private void ShowNewLabelHelpTips_Executed(object sender, ExecutedRoutedEventArgs e)
-		{
-			_helpService.ShowHelpTips(EHelpTipsPage.NewLabelPage);
 		}
 
 		private void Undo_Executed(object sender, ExecutedRoutedEventArgs e)
@@ -241,6 +238,11 @@ namespace DYMO.DCDesktop
 		private void Redo_Executed(object sender, ExecutedRoutedEventArgs e)
 		{
 			_undoService.Redo();
+		}
+
+		private void Close_Executed(object sender, ExecutedRoutedEventArgs e)
+		{
+			Close();
 		}
 	}
 }
