@@ -133,15 +133,18 @@ namespace DYMO.Application.Windows.Controls
         }
 
         /// <summary>
-        /// Converts the object's inch layout to scaled pixels at the default Resolution, multiplies
-        /// it by ZoomLevel as the overlay does, and offsets it by the viewer's position within this
-        /// control.
+        /// The object's overlay rectangle (its inch layout in scaled pixels at the default
+        /// Resolution, multiplied by ZoomLevel) offset by the viewer's position within this control.
         /// </summary>
         public Rect GetRectOfLabelObject(ILabelObject lo)
         {
-            var pt = WindowsResolutionHelper.ToPoint(WindowsResolutionHelper.ToScaledPixelFromInches(lo.Layout.OriginLocation, new DYMO.LabelAPI.Resolution()));
-            var size = WindowsResolutionHelper.ToScaledPixelFromInches(lo.Layout.Size, new DYMO.LabelAPI.Resolution());
-            return new Rect(labelViewerControl.TranslatePoint(new Point(pt.X * ZoomLevel, pt.Y * ZoomLevel), this), new Size(size.Width * ZoomLevel, size.Height * ZoomLevel));
+            var rect = ZoomedRect(lo);
+            return new Rect(labelViewerControl.TranslatePoint(new Point(rect.X, rect.Y), this), new Size(rect.Size.Width, rect.Size.Height));
+        }
+
+        private DYMORect ZoomedRect(ILabelObject lo)
+        {
+            return WindowsResolutionHelper.ToScaledPixelFromInches(lo.Layout.Rect, new DYMO.LabelAPI.Resolution()) * (float)ZoomLevel;
         }
 
         private void UpdateMappableObjects()
@@ -172,7 +175,7 @@ namespace DYMO.Application.Windows.Controls
 
                         // The rectangle is multiplied by ZoomLevel, so a 100-pixel-wide object at
                         // zoom 1.5 is drawn 150 pixels wide.
-                        var rect = WindowsResolutionHelper.ToScaledPixelFromInches(lo.Layout.Rect, new DYMO.LabelAPI.Resolution()) * (float)ZoomLevel;
+                        var rect = ZoomedRect(lo);
 
                         Canvas.SetLeft(mapObj, rect.X);
                         Canvas.SetTop(mapObj, rect.Y);
