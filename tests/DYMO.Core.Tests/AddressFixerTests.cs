@@ -16,6 +16,9 @@ namespace DYMO.Core.Tests
 		private const string ErrorReply = @"<?xml version=""1.0"" encoding=""UTF-8""?>
 <AddressValidateResponse><Address ID=""0""><Error><Number>-2147219401</Number><Source>clsAMS</Source><Description>Address Not Found.  </Description><HelpFile/><HelpContext/></Error></Address></AddressValidateResponse>";
 
+		private const string TopLevelErrorReply = @"<?xml version=""1.0"" encoding=""UTF-8""?>
+<Error><Number>80040B1A</Number><Description>Authorization failure.</Description></Error>";
+
 		private readonly List<XElement> _sent = new List<XElement>();
 
 		/// <summary>
@@ -80,16 +83,17 @@ namespace DYMO.Core.Tests
 		}
 
 		[Theory]
-		[InlineData("4 Elm St\nSpringfield, IL 62701", 200, 1)]
-		[InlineData("4 Elm St\nSpringfield, IL 62701", 503, 1)]
-		[InlineData("Call Jo on Tuesday, Springfield", 200, 0)]
-		public async Task FailureThrowsUnableToFixAddress(string text, int status, int requests)
+		[InlineData("4 Elm St\nSpringfield, IL 62701", 200, ErrorReply, 1)]
+		[InlineData("4 Elm St\nSpringfield, IL 62701", 200, TopLevelErrorReply, 1)]
+		[InlineData("4 Elm St\nSpringfield, IL 62701", 503, "", 1)]
+		[InlineData("Call Jo on Tuesday, Springfield", 200, ErrorReply, 0)]
+		public async Task FailureThrowsUnableToFixAddress(string text, int status, string reply, int requests)
 		{
 			using (var server = new LocalServer((req, res) =>
 			{
 				res.StatusCode = status;
 				res.ContentType = "text/xml";
-				return status == 200 ? ErrorReply : "";
+				return reply;
 			}))
 			{
 				await Assert.ThrowsAsync<UnableToFixAddressException>(() => CreateFixer(server).CorrectAddress(text));

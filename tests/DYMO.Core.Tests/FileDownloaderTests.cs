@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Text;
 using System.Threading.Tasks;
 using DYMO.Application.AllPlatforms.Interfaces;
@@ -42,7 +43,7 @@ namespace DYMO.Core.Tests
 		}
 
 		[Fact]
-		public async Task MissingFileCompletesWithoutThrowing()
+		public async Task MissingFileThrows()
 		{
 			string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
 			try
@@ -54,7 +55,7 @@ namespace DYMO.Core.Tests
 				}))
 				{
 					var downloader = ServiceLocator.Instance.CreateServiceFromInterface<IFileDownloader>().Value;
-					await downloader.DownloadFile(server.Url + "/files/missing.csv", path, p => { });
+					await Assert.ThrowsAsync<WebException>(() => downloader.DownloadFile(server.Url + "/files/missing.csv", path, p => { }));
 					Assert.Single(server.Requests);
 				}
 			}

@@ -89,7 +89,8 @@ namespace DYMO.Application.Shared.Helpers
                     IRestResponse<AddressValidateResponse> response = await _uspsClient.ExecuteTaskAsync<AddressValidateResponse>(request);
                     // Only the first address in the response is examined, because each request
                     // carries exactly one address, with ID 0.
-                    if (response.StatusCode == HttpStatusCode.OK && response.Data.Addresses[0].Error != null
+                    if (response.StatusCode == HttpStatusCode.OK && response.Data?.Addresses?.Count > 0
+                        && response.Data.Addresses[0].Error != null
                         && response.Data.Addresses[0].Error.Count == 0)
                     {
                         // The text the parser found before and after the address is put back

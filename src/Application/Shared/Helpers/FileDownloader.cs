@@ -24,13 +24,16 @@ namespace DYMO.Application.Shared.Helpers
 			};
 			client.DownloadFileCompleted += (s, a) =>
 			{
-				// A download error becomes the task result rather than an exception, so awaiting
-				// this method completes normally even when the download fails.
-				tcs.SetResult(a.Error);
+				// A download error fails the task, so awaiting this method throws it.
+				if (a.Error != null)
+					tcs.SetException(a.Error);
+				else
+					tcs.SetResult(null);
 			};
 			client.DownloadFileAsync(new Uri(sourceUri), destPath);
 
-			await tcs.Task;
+			using (client)
+				await tcs.Task;
 		}
 	}
 }
