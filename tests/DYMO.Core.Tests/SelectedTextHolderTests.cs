@@ -36,6 +36,15 @@ namespace DYMO.Core.Tests
 			Assert.Single(text.LineTextSpans);
 		}
 
+		[Fact]
+		public void RemovingPastTheEndOfOneSpanKeepsItsHead()
+		{
+			DYMOFormattedText text = Text(new[] { "abcdef" });
+			new SelectedTextHolder(text) { StartPoint = At(0, 0, 2), EndPoint = At(0, 0, 9) }.RemoveSelectedText();
+
+			Assert.Equal("ab", text.ToString());
+		}
+
 		[Theory]
 		[InlineData(0, 1, 2, 1, "af")]   // the start span keeps its head, the end span its tail
 		[InlineData(1, 1, 2, 1, "abcf")] // spans before the start span stay

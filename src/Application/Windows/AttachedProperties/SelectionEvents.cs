@@ -6,7 +6,7 @@ namespace DYMO.Application.Windows.AttachedProperties
     {
         //  Select items that intersects with the rect
         public static readonly RoutedEvent SelectItemsEvent = EventManager.RegisterRoutedEvent(
-            "NeedsCleaning", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(SelectionEvents));
+            "SelectItems", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(SelectionEvents));
 
         /// <summary>
         /// Handlers attach only to a UIElement; any other DependencyObject is ignored without

@@ -61,22 +61,22 @@ namespace DYMO.Application.Windows.Camera
             string bitmapString = null;
             if (_webCamControl.IsCapturing)
             {
-                Bitmap bitmap = _webCamControl.GetCurrentImage();
-
-                if (!String.IsNullOrEmpty(imageFilePath))
+                // The bitmap comes from the camera control and is disposed here after both saves,
+                // or when either throws.
+                using (Bitmap bitmap = _webCamControl.GetCurrentImage())
                 {
-                    // With a path given, the frame is also saved to disk before encoding.
-                    bitmap.Save(imageFilePath);
-                }
+                    if (!String.IsNullOrEmpty(imageFilePath))
+                    {
+                        // With a path given, the frame is also saved to disk before encoding.
+                        bitmap.Save(imageFilePath);
+                    }
 
-                using (MemoryStream m = new MemoryStream())
-                {
-                    bitmap.Save(m, ImageFormat.Bmp);
-                    bitmapString = Convert.ToBase64String(m.ToArray());
+                    using (MemoryStream m = new MemoryStream())
+                    {
+                        bitmap.Save(m, ImageFormat.Bmp);
+                        bitmapString = Convert.ToBase64String(m.ToArray());
+                    }
                 }
-
-                // The bitmap comes from the camera control and is disposed here after both saves.
-                bitmap.Dispose();
             }
 
             return bitmapString;

@@ -80,9 +80,9 @@ namespace DYMO.Application.Windows.Controls
             // copy are ignored.
             if (e.PropertyName == "FormattedText")
             {
-                this.UpdateContent();
                 DataString data = BarcodeToTextHelper.DataStringFromFormattedText(txtObj.FormattedText);
                 (this.LabelObject as IBarcodeObject).Data = data;
+                this.UpdateContent();
             }
         }
     }

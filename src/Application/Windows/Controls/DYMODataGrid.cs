@@ -39,9 +39,10 @@ DependencyProperty.Register(
 
         /// <summary>
         /// The filter applies only when ItemsSource is a DataView; other sources ignore FilterText.
-        /// It is rebuilt only when FilterText changes, not when ItemsSource changes. Example:
-        /// columns Name and Size with text "a'b" give "[Name] like '*a''b*' OR [Size] like
-        /// '*a''b*'". Null or empty text clears the filter.
+        /// It is rebuilt only when FilterText changes, not when ItemsSource changes. Each column is
+        /// compared as text, so numeric and date columns match too. Example: columns Name and Size
+        /// with text "a'b" give "Convert([Name], 'System.String') like '*a''b*' OR
+        /// Convert([Size], 'System.String') like '*a''b*'". Null or empty text clears the filter.
         /// </summary>
         private static void OnFilterTextChanged(DependencyObject obj, DependencyPropertyChangedEventArgs args)
         {
@@ -59,7 +60,7 @@ DependencyProperty.Register(
                         // Backslash and closing bracket are escaped so any column name fits inside
                         // the [ ] brackets.
                         string columnName = column.ColumnName.Replace("\\", "\\\\").Replace("]", "\\]");
-                        builder.Append(string.Format("[{0}] like '*{1}*'", columnName, filterValue));
+                        builder.Append(string.Format("Convert([{0}], 'System.String') like '*{1}*'", columnName, filterValue));
                         builder.Append(" OR ");
                     }
 

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
@@ -179,26 +181,27 @@ new FrameworkPropertyMetadata(false)
         static DropDownButton()
         {
             BorderThicknessProperty.OverrideMetadata(typeof(DropDownButton), new FrameworkPropertyMetadata(new Thickness(1)));
+            // A class handler on Window means any left press in any window reaches
+            // OnGlobalPreviewMouseLeftButtonDown of each loaded instance. It is registered once.
+            EventManager.RegisterClassHandler(typeof(Window), UIElement.PreviewMouseLeftButtonDownEvent, (MouseButtonEventHandler)((s, e) => _loadedButtons.ToList().ForEach(b => b.OnGlobalPreviewMouseLeftButtonDown(s, e))));
         }
+
+        // The loaded instances; window events reach an instance only while it is loaded, so a
+        // discarded one is not kept alive.
+        private static readonly List<DropDownButton> _loadedButtons = new List<DropDownButton>();
+        private Window _window;
 
         public DropDownButton()
         {
             InitializeComponent();
 
             PreviewMouseLeftButtonDown += DropDownButton_PreviewMouseLeftButtonDown;
-            // A class handler on Window means any left press in any window reaches
-            // OnGlobalPreviewMouseLeftButtonDown. A new handler is registered for each instance
-            // constructed.
-            EventManager.RegisterClassHandler(typeof(Window), UIElement.PreviewMouseLeftButtonDownEvent, (MouseButtonEventHandler)OnGlobalPreviewMouseLeftButtonDown);
-            // Application.Current.MainWindow must already exist when this control is created.
-            // Deactivating or resizing the main window closes the panel.
-            System.Windows.Application.Current.MainWindow.Deactivated += MainWindow_Deactivated;
-            System.Windows.Application.Current.MainWindow.SizeChanged += MainWindow_SizeChanged;
 
             // Window.GetWindow only works once the control is in a window's tree, so the hook
             // waits for Loaded. A Popup does not follow its owner window when that window moves,
             // so moving the window closes the panel instead.
             Loaded += DropDownButton_Loaded;
+            Unloaded += DropDownButton_Unloaded;
         }
 
         private DelegateCommand _closeCommand;
@@ -233,13 +236,30 @@ new FrameworkPropertyMetadata(false)
 
         private void DropDownButton_Loaded(object sender, RoutedEventArgs e)
         {
-            Window window = Window.GetWindow(this);
-            if (window != null) {
-                window.LocationChanged += (sdr, args) =>
-                {
-                    this.SetValue(IsOpenProperty, false);
-                };
+            _loadedButtons.Add(this);
+            // Application.Current.MainWindow must already exist when this control is loaded.
+            // Deactivating or resizing the main window closes the panel.
+            System.Windows.Application.Current.MainWindow.Deactivated += MainWindow_Deactivated;
+            System.Windows.Application.Current.MainWindow.SizeChanged += MainWindow_SizeChanged;
+            _window = Window.GetWindow(this);
+            if (_window != null) {
+                _window.LocationChanged += Window_LocationChanged;
             }
+        }
+
+        private void DropDownButton_Unloaded(object sender, RoutedEventArgs e)
+        {
+            _loadedButtons.Remove(this);
+            System.Windows.Application.Current.MainWindow.Deactivated -= MainWindow_Deactivated;
+            System.Windows.Application.Current.MainWindow.SizeChanged -= MainWindow_SizeChanged;
+            if (_window != null) {
+                _window.LocationChanged -= Window_LocationChanged;
+            }
+        }
+
+        private void Window_LocationChanged(object sender, EventArgs e)
+        {
+            this.SetValue(IsOpenProperty, false);
         }
 
         /// <summary>
@@ -260,8 +280,8 @@ new FrameworkPropertyMetadata(false)
         }
 
         /// <summary>
-        /// Closes the panel unless the pointer is over this control. Every instance runs this on
-        /// each press.
+        /// Closes the panel unless the pointer is over this control. Every loaded instance runs this
+        /// on each press.
         /// </summary>
         private void OnGlobalPreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {

@@ -81,11 +81,16 @@ namespace DYMO.Application.Windows.Controls
             var ctrl = (obj as ImageButton);
 
             if (args.OldValue != null)
-                (args.OldValue as ICommand).CanExecuteChanged -= ctrl.ImageButton_CanExecuteChanged;
+                (args.OldValue as ICommand).CanExecuteChanged -= ctrl._canExecuteChangedHandler;
 
             if (args.NewValue != null)
-                (args.NewValue as ICommand).CanExecuteChanged += ctrl.ImageButton_CanExecuteChanged;
+                (args.NewValue as ICommand).CanExecuteChanged += ctrl._canExecuteChangedHandler;
         }
+
+        /// <summary>
+        /// Held here because a routed command keeps its CanExecuteChanged handlers only weakly.
+        /// </summary>
+        private readonly EventHandler _canExecuteChangedHandler;
 
         private void ImageButton_CanExecuteChanged(object sender, EventArgs e)
         {
@@ -103,6 +108,7 @@ namespace DYMO.Application.Windows.Controls
 
         public ImageButton()
         {
+            _canExecuteChangedHandler = ImageButton_CanExecuteChanged;
             InitializeComponent();
             PreviewMouseLeftButtonDown += ImageButton_PreviewMouseLeftButtonDown;
             MouseLeftButtonUp += ImageButton_MouseLeftButtonUp;
@@ -120,9 +126,10 @@ namespace DYMO.Application.Windows.Controls
 
         private void ImageButton_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            // Releasing outside the control cancels the click. CanExecute is checked again in case
-            // the command was disabled during the press.
-            if(IsMouseOver && Command != null && Command.CanExecute(CommandParameter))
+            // Releasing outside the control cancels the click; the position is tested because
+            // IsMouseOver stays true while the control holds the capture. CanExecute is checked
+            // again in case the command was disabled during the press.
+            if(new Rect(RenderSize).Contains(e.GetPosition(this)) && Command != null && Command.CanExecute(CommandParameter))
                 Command.Execute(CommandParameter);
             
             ReleaseMouseCapture();

@@ -81,17 +81,30 @@ namespace DYMO.Application.Windows.Controls
             // The popup is hosted as the Border's child until UpdateContent replaces it with the
             // icon or null.
             this.Child = this._mappingPopup;
-            // Half a second of hovering in one place during a drag opens the popup.
-            _hoverTimer = new Timer(500);
+            // Half a second of hovering in one place during a drag opens the popup, once.
+            _hoverTimer = new Timer(500) { AutoReset = false };
             _hoverTimer.Elapsed += _hoverTimer_Elapsed;
 
             this.MouseLeftButtonUp += MappableObject_MouseLeftButtonUp;
 
-            // These handlers attach to application-wide objects, so every created instance keeps
-            // receiving them.
+            // These handlers attach to application-wide objects, so they are attached only while
+            // this control is loaded, and an instance taken off the overlay is not kept alive.
+            this.Loaded += MappableObject_Loaded;
+            this.Unloaded += MappableObject_Unloaded;
+        }
+
+        private void MappableObject_Loaded(object sender, RoutedEventArgs e)
+        {
             System.Windows.Application.Current.Deactivated += Current_Deactivated;
             System.Windows.Application.Current.MainWindow.LocationChanged += MainWindow_LocationChanged;
             System.Windows.Application.Current.MainWindow.PreviewMouseLeftButtonDown += MainWindow_PreviewMouseLeftButtonDown;
+        }
+
+        private void MappableObject_Unloaded(object sender, RoutedEventArgs e)
+        {
+            System.Windows.Application.Current.Deactivated -= Current_Deactivated;
+            System.Windows.Application.Current.MainWindow.LocationChanged -= MainWindow_LocationChanged;
+            System.Windows.Application.Current.MainWindow.PreviewMouseLeftButtonDown -= MainWindow_PreviewMouseLeftButtonDown;
         }
 
         protected virtual UIElement GetMappingPopupContent()

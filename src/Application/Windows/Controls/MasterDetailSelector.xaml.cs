@@ -61,15 +61,15 @@ namespace DYMO.Application.Windows.Controls
 
 				// Restores the master row remembered from the last real selection;
 				// _lastSelectedIndex starts at 0 and is only updated by
-				// MasterList_SelectionChanged, so it must still be in range for the new list.
-				if (mds.CacheSelectedMasterItem)
+				// MasterList_SelectionChanged. A row past the end of the new list is not restored.
+				if (mds.CacheSelectedMasterItem && mds._lastSelectedIndex < mds.masterList.Items.Count)
 				{
 					mds.masterList.SelectedIndex = mds._lastSelectedIndex;
 					mds.SelectedMasterItem = mds.masterList.Items[mds._lastSelectedIndex];
 				}
 				else
 				{
-					// Without caching, every new list opens on its first category.
+					// Otherwise the new list opens on its first category.
 					mds.SelectedMasterItem = mds.masterList.Items[0];
 					mds.masterList.SelectedIndex = 0;
 				}

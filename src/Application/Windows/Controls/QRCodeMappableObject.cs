@@ -118,7 +118,6 @@ namespace DYMO.Application.Windows.Controls
 
             if (e.PropertyName == "FormattedText")
             {
-                this.UpdateContent();
                 var ft = txtObj.FormattedText;
                 MultiDataString mds = new MultiDataString();
                 // Rebuilds the whole data string from the spans on every change, in span order.
@@ -147,10 +146,12 @@ namespace DYMO.Application.Windows.Controls
                 else
                 {
                     // Any holder other than a web address is treated as text, and the type is set
-                    // to Text even if a mapping set AutoFormat just before.
-                    content.QRDataType = EQRCodeType.Text;
+                    // to Text unless a mapping set AutoFormat just before.
+                    if (!hasMapping)
+                        content.QRDataType = EQRCodeType.Text;
                     (content.DataHolder as TextDataHolder).Value = (string)mds;
                 }
+                this.UpdateContent();
             }
         }
     }

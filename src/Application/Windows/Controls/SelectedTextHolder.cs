@@ -83,9 +83,9 @@ namespace DYMO.Application.Windows.Controls
 				// Clamped so a range running past the span's end does not overrun Remove.
 				int length = EndPoint.CharacterNumber - StartPoint.CharacterNumber;
 
-				if (length > textSpan.Text.Length)
+				if (length > textSpan.Text.Length - StartPoint.CharacterNumber)
 				{
-					length = textSpan.Text.Length;
+					length = textSpan.Text.Length - StartPoint.CharacterNumber;
 				}
 
 				textSpan.Text = textSpan.Text.Remove(StartPoint.CharacterNumber, length);

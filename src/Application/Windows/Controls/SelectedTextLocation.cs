@@ -25,7 +25,7 @@ namespace DYMO.Application.Windows.Controls
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return (LineNumber * 31 + SpanNumber) * 31 + CharacterNumber;
         }
 
         /// <summary>

@@ -40,6 +40,9 @@ namespace DYMO.Application.Windows.Controls
 			// The event is left unhandled so the content beneath still receives clicks and moves
 			// during a drag.
 			e.Handled = false;
+			// A release outside the viewer never arrives here, so that drag's rectangle goes now.
+			if (_selectionAdorner != null)
+				AdornerLayer.GetAdornerLayer(this).Remove(_selectionAdorner);
 			_selectionAdorner = new SelectionAdorner(this);
 			// Bound rather than copied so a colour change during a drag repaints the rectangle.
 			_selectionAdorner.SetBinding(SelectionAdorner.SelectionColorProperty, new Binding("SelectionColor")

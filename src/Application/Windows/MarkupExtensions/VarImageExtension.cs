@@ -25,11 +25,15 @@ namespace DYMO.Application.Windows.MarkupExtensions {
                 string hrFileName = fileName + "@2x";
                 Uri hrUri = new Uri(resUri.OriginalString.Replace(fullFileName, hrFileName + ext));
                 try {
-                    System.Windows.Application.GetResourceStream(hrUri);
+                    System.Windows.Application.GetResourceStream(hrUri).Stream.Dispose();
                     resUri = hrUri;
                 } catch (System.IO.IOException) {
-                    //no hr
-                    resUri = new Uri("pack://application:,,,/DYMO.Application.Windows;component/Resources/Images/missingimage.png");
+                    //no hr: the normal image, or the missing image when there is no normal one either
+                    try {
+                        System.Windows.Application.GetResourceStream(resUri).Stream.Dispose();
+                    } catch (System.IO.IOException) {
+                        resUri = new Uri("pack://application:,,,/DYMO.Application.Windows;component/Resources/Images/missingimage.png");
+                    }
                 }
             }
             return new BitmapImage(resUri);

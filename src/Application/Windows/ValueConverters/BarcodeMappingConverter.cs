@@ -36,10 +36,12 @@ namespace DYMO.Application.Windows.ValueConverters
 		{
 			_barcodeObject = value as IBarcodeObject;
 
-			// Fails loudly on any other value, including null, instead of giving an empty text
-			// object.
+			// A null value, such as a barcode not yet set, shows nothing; any other value fails
+			// loudly instead of giving an empty text object.
 			if (_barcodeObject == null)
 			{
+				if (value == null)
+					return null;
 				throw new ArgumentException("Value must be an IBarcodeObject");
 			}
 
