@@ -93,13 +93,14 @@ namespace DYMO.Controls.Windows.Behaviors
 
         #region LostFocusCommand
         /// <summary>
-        /// A handler is added every time this property changes and is never removed. Setting the
-        /// property again therefore adds another handler, and the command then runs once per
-        /// handler on each focus loss.
+        /// The handler is removed on every change and added again while a command is set, so the
+        /// command runs once on each focus loss, and not at all once it is cleared.
         /// </summary>
         private static void OnLostFocusCommandChanged(DependencyObject obj, DependencyPropertyChangedEventArgs args)
         {
-            (obj as TextBox).LostFocus += new RoutedEventHandler(TextBox_LostFocus);
+            (obj as TextBox).LostFocus -= new RoutedEventHandler(TextBox_LostFocus);
+            if (args.NewValue != null)
+                (obj as TextBox).LostFocus += new RoutedEventHandler(TextBox_LostFocus);
         }
 
         private static void TextBox_LostFocus(object sender, RoutedEventArgs e)
@@ -137,7 +138,8 @@ namespace DYMO.Controls.Windows.Behaviors
 
         #region TextChangedCommand
         /// <summary>
-        /// The handler is added or removed based on the property's current value. Removing a
+        /// The handler is added or removed based on the property's current value; it is removed
+        /// before it is added, so a command replacing another still runs once. Removing a
         /// handler that was never added has no effect.
         /// </summary>
         private static void OnTextChangedCommandChanged(DependencyObject obj, DependencyPropertyChangedEventArgs args)
@@ -145,6 +147,7 @@ namespace DYMO.Controls.Windows.Behaviors
             var tb = obj as TextBox;
             if (GetTextChangedCommand(tb) != null)
             {
+                tb.TextChanged -= new TextChangedEventHandler(tb_TextChanged);
                 tb.TextChanged += new TextChangedEventHandler(tb_TextChanged);
             }
             else
@@ -323,6 +326,7 @@ namespace DYMO.Controls.Windows.Behaviors
             var target = obj as Control;
             if ((validKeys != null) && (validKeys.Count > 0))
             {
+                target.PreviewKeyDown -= new KeyEventHandler(validKeys_PreviewKeyDown);
                 target.PreviewKeyDown += new KeyEventHandler(validKeys_PreviewKeyDown);
             }
             else

@@ -6,13 +6,16 @@ namespace DYMO.Controls.Windows.Behaviors
 {
     /// <summary>
     /// One click or Space press becomes a single undo step: the transaction opens on the press and
-    /// closes on Checked or Unchecked.
+    /// closes on Checked or Unchecked, or on the release when the press toggled nothing.
     /// </summary>
     public class ToggleButtonUndoBehavior : BaseUndoBehavior<ToggleButton>
     {
         protected override void OnAttached()
         {
             AssociatedObject.PreviewMouseLeftButtonDown += AssociatedObject_PreviewMouseLeftButtonDown;
+            // The button handles the release itself, so handled events are asked for too; this
+            // handler runs after the button has toggled.
+            AssociatedObject.AddHandler(UIElement.MouseLeftButtonUpEvent, new MouseButtonEventHandler(AssociatedObject_MouseLeftButtonUp), true);
             AssociatedObject.PreviewKeyDown += AssociatedObject_PreviewKeyDown;
             AssociatedObject.Checked += AssociatedObject_Checked;
             AssociatedObject.Unchecked += AssociatedObject_Unchecked;
@@ -21,6 +24,7 @@ namespace DYMO.Controls.Windows.Behaviors
         protected override void OnDetaching()
         {
             AssociatedObject.PreviewMouseLeftButtonDown -= AssociatedObject_PreviewMouseLeftButtonDown;
+            AssociatedObject.RemoveHandler(UIElement.MouseLeftButtonUpEvent, new MouseButtonEventHandler(AssociatedObject_MouseLeftButtonUp));
             AssociatedObject.PreviewKeyDown -= AssociatedObject_PreviewKeyDown;
             AssociatedObject.Checked -= AssociatedObject_Checked;
             AssociatedObject.Unchecked -= AssociatedObject_Unchecked;
@@ -51,6 +55,11 @@ namespace DYMO.Controls.Windows.Behaviors
         private void AssociatedObject_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
             StartTransaction();
+        }
+
+        private void AssociatedObject_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
+        {
+            EndTransaction();
         }
     }
 }

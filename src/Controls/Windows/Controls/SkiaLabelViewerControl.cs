@@ -31,16 +31,21 @@ namespace DYMO.Controls.Windows.Controls
         {
             var lvc = obj as SkiaLabelViewerControl;
 
+            // The label that is replaced no longer repaints this control.
+            if (args.OldValue is ILabel<ILayoutManager> oldLabel)
+                oldLabel.LabelChanged -= lvc.Label_LabelChanged;
             // A null label attaches nothing; the control then measures as empty.
             if (args.NewValue is ILabel<ILayoutManager> label)
             {
                 lvc.LabelRenderer.Label = label;
                 // Edits made inside the label repaint and remeasure the control.
-                label.LabelChanged += (_, __) =>
-                {
-                    lvc.Refresh();
-                };
+                label.LabelChanged += lvc.Label_LabelChanged;
             }
+        }
+
+        private void Label_LabelChanged(object sender, LabelChangedEventArgs e)
+        {
+            Refresh();
         }
 
         /// <summary>

@@ -39,7 +39,7 @@ namespace DYMO.Controls.Windows.Controls
                 typeof(SkiaLineDrawingControl),
                 new FrameworkPropertyMetadata(
                     2f,
-                    FrameworkPropertyMetadataOptions.AffectsRender));
+                    FrameworkPropertyMetadataOptions.AffectsRender | FrameworkPropertyMetadataOptions.AffectsMeasure));
 
         public float LineThickness
         {

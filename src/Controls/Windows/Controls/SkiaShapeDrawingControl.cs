@@ -22,7 +22,7 @@ namespace DYMO.Controls.Windows.Controls
                 typeof(SkiaShapeDrawingControl),
                 new FrameworkPropertyMetadata(
                     2f,
-                    FrameworkPropertyMetadataOptions.AffectsRender));
+                    FrameworkPropertyMetadataOptions.AffectsRender | FrameworkPropertyMetadataOptions.AffectsMeasure));
 
         public float LineThickness
         {
