@@ -294,8 +294,8 @@ namespace DYMO.Windows.DCDesktop.Controls.LabelEditing
             run.FontFamily = new FontFamily(span.FontInformation.FontName);
             run.FontSize = span.FontInformation.FontSize.ToScaledPixelFromPoints(new Resolution());
             run.FontStyle = span.FontInformation.FontStyle();
-            FontWeight = span.FontInformation.FontWeight();
-            Foreground = span.FontInformation.FontBrush.AsBrush();
+            run.FontWeight = span.FontInformation.FontWeight();
+            run.Foreground = span.FontInformation.FontBrush.AsBrush();
         }
 
 
@@ -629,6 +629,13 @@ namespace DYMO.Windows.DCDesktop.Controls.LabelEditing
             if (IsPrePostObject)
             {
                 HandlePrePostTextChanged(formattedText, originalFitMode, originalFontInfo);
+                // A prefix/suffix text that could not be read was rolled back and gave no line, so
+                // nothing is written to the label object.
+                if (formattedText.LineTextSpans.Count == 0)
+                {
+                    InTextChanged = false;
+                    return;
+                }
             }
             else
             {
@@ -680,6 +687,7 @@ namespace DYMO.Windows.DCDesktop.Controls.LabelEditing
                 {
                     DYMOLog.Error(new InvalidOperationException("Pre post objects must contain 1 inline which is an InlineUIContainer"));
                     ForceCloseMe();
+                    return;
                 }
                 // A prefix/suffix line is always three spans: text before the field, the field,
                 // and text after it.
@@ -842,10 +850,13 @@ namespace DYMO.Windows.DCDesktop.Controls.LabelEditing
                 }
                 // Reapplies the full-height caret size when the text is empty.
                 HandleEmptyAutoFit();
-                InUpdateForAutoFit = false;
             }
             catch (InvalidOperationException)
             {
+            }
+            finally
+            {
+                InUpdateForAutoFit = false;
             }
 
         }
@@ -1044,6 +1055,14 @@ namespace DYMO.Windows.DCDesktop.Controls.LabelEditing
             }
             finally
             {
+                // A drop that returned early inserted nothing, so autofit and the fit mode are put
+                // back as they were.
+                if (FormattedText.DisableAutoFitCalculations)
+                {
+                    FormattedText.DisableAutoFitCalculations = false;
+                    if (reAutofit)
+                        FormattedText.FitMode = fitMode;
+                }
                 IgnoreSetText = false;
             }
         }
@@ -1055,11 +1074,11 @@ namespace DYMO.Windows.DCDesktop.Controls.LabelEditing
 
         public void Dispose()
         {
-            if (FormattedText != null)
+            // Detaches the handlers from the label object and from the formatted text it holds.
+            ObserveFormattedText(null);
+            if (LabelObject != null)
             {
-                // Detaches the handler that OnLabelObjectChanged attached to the label object's
-                // formatted text.
-                FormattedText.FormattedTextChanged -= OnFormattedTextChanged;
+                LabelObject.ContentChanged -= LabelObjectContentChanged;
             }
         }
 
@@ -1093,6 +1112,21 @@ namespace DYMO.Windows.DCDesktop.Controls.LabelEditing
             SetText();
         }
 
+        DYMOFormattedText _observedFormattedText = null;
+
+        /// <summary>
+        /// Moves the FormattedTextChanged handler to the given formatted text, or only removes it
+        /// for null, so it follows the label object's formatted text when that is replaced.
+        /// </summary>
+        private void ObserveFormattedText(DYMOFormattedText formattedText)
+        {
+            if (_observedFormattedText != null)
+                _observedFormattedText.FormattedTextChanged -= OnFormattedTextChanged;
+            _observedFormattedText = formattedText;
+            if (_observedFormattedText != null)
+                _observedFormattedText.FormattedTextChanged += OnFormattedTextChanged;
+        }
+
         private static void OnLabelObjectChanged(DependencyObject obj, DependencyPropertyChangedEventArgs args)
         {
             MapEditBox mapEditBox = obj as MapEditBox;
@@ -1105,7 +1139,7 @@ namespace DYMO.Windows.DCDesktop.Controls.LabelEditing
             {
                 ITextObject oldObject = args.OldValue as ITextObject;
                 // Handlers are removed from the old object so it no longer drives this box.
-                oldObject.FormattedText.FormattedTextChanged -= mapEditBox.OnFormattedTextChanged;
+                mapEditBox.ObserveFormattedText(null);
                 oldObject.ContentChanged -= mapEditBox.LabelObjectContentChanged;
             }
             //if there is an new value, we will add event handlers
@@ -1113,7 +1147,7 @@ namespace DYMO.Windows.DCDesktop.Controls.LabelEditing
             {
                 ITextObject newObject = (ITextObject)args.NewValue;
 
-                newObject.FormattedText.FormattedTextChanged += mapEditBox.OnFormattedTextChanged;
+                mapEditBox.ObserveFormattedText(newObject.FormattedText);
                 // Subscribed before assignment, and the assignment itself triggers the first
                 // SetText.
                 mapEditBox.FormattedText = newObject.FormattedText;
@@ -1135,12 +1169,17 @@ namespace DYMO.Windows.DCDesktop.Controls.LabelEditing
             //if our fixed text isn't empty we need to check it because we could be dealing with an address block 
             //ast requires the command parameter TAB be gone so we need to rejigger
             //for address blocks we need to fix the stupid content changing from ftb
+            if (args.PropertyName == MapEditBox.DATA_FORMATTED_TEXT)
+            {
+                ObserveFormattedText(LabelObject.FormattedText);
+            }
             if (!InTextChanged)
             {
                 if (args.PropertyName == MapEditBox.DATA_FORMATTED_TEXT)
                 {
                     //could be a device type change on an address object or someone screwed with a control value
-                    SetText();
+                    // The box takes the replacing text, so it shows that and not the one it held.
+                    FormattedText = LabelObject.FormattedText;
                 }
             }
         }
