@@ -1166,13 +1166,14 @@ namespace DYMO.Windows.DCDesktop.Controls.LabelEditing
                 SetText();
             }
 
-            //if our fixed text isn't empty we need to check it because we could be dealing with an address block 
-            //ast requires the command parameter TAB be gone so we need to rejigger
-            //for address blocks we need to fix the stupid content changing from ftb
             if (args.PropertyName == MapEditBox.DATA_FORMATTED_TEXT)
             {
                 ObserveFormattedText(LabelObject.FormattedText);
             }
+
+            //if our fixed text isn't empty we need to check it because we could be dealing with an address block 
+            //ast requires the command parameter TAB be gone so we need to rejigger
+            //for address blocks we need to fix the stupid content changing from ftb
             if (!InTextChanged)
             {
                 if (args.PropertyName == MapEditBox.DATA_FORMATTED_TEXT)
