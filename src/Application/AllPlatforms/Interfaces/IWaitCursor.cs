@@ -8,8 +8,8 @@ namespace DYMO.Application.AllPlatforms.Interfaces
 		void ShowWaitCursor();
 
 		/// <summary>
-		/// Hides the busy cursor; the name keeps the spelling of its implementation.
+		/// Hides the busy cursor.
 		/// </summary>
-		void HiedeWaitCursor();
+		void HideWaitCursor();
 	}
 }

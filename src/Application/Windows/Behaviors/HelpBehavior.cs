@@ -62,14 +62,14 @@ namespace DYMO.Application.Windows.Behaviors
 
         private static void OnTokenNameChanged(DependencyObject obj, DependencyPropertyChangedEventArgs args)
         {
-            var bubble = obj as HelpBehavior;
-            if (bubble != null)
+            var behavior = obj as HelpBehavior;
+            if (behavior != null)
             {
                 // A new bubble is built on every TokenName change, so a bubble set directly is
                 // replaced. Header and content are read once here.
-                bubble.HelpBubble = new DYMOHelpBubble();
-                bubble.HelpBubble.Header = bubble.Header;
-                bubble.HelpBubble.StringContent = bubble.Content;
+                behavior.HelpBubble = new DYMOHelpBubble();
+                behavior.HelpBubble.Header = behavior.Header;
+                behavior.HelpBubble.StringContent = behavior.Content;
             } 
         }
 

@@ -17,16 +17,16 @@ namespace DYMO.Application.Windows.Behaviors
             base.OnAttached();
             // The tunnelling preview event sees the wheel before a child ScrollViewer does.
             // Marking it handled stops scrolling while Ctrl is held.
-            AssociatedObject.PreviewMouseWheel += AssociatedObject_MouseWheel;
+            AssociatedObject.PreviewMouseWheel += AssociatedObject_PreviewMouseWheel;
         }
 
         protected override void OnDetaching()
         {
             base.OnDetaching();
-            AssociatedObject.PreviewMouseWheel -= AssociatedObject_MouseWheel;
+            AssociatedObject.PreviewMouseWheel -= AssociatedObject_PreviewMouseWheel;
         }
 
-        private void AssociatedObject_MouseWheel(object sender, MouseWheelEventArgs e)
+        private void AssociatedObject_PreviewMouseWheel(object sender, MouseWheelEventArgs e)
         {
             if (Keyboard.IsKeyDown(Key.LeftCtrl) || Keyboard.IsKeyDown(Key.RightCtrl))
             {

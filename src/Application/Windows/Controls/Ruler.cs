@@ -16,8 +16,8 @@ namespace DYMO.Application.Windows.Controls
 		private const int RULER_SIZE = 20;
 		private const int MARKING_SIZE = 1;
 		/// <summary>
-		/// Tick-length fractions of the ruler depth; names are swapped relative to use, HALF_SIZE
-		/// is applied to quarter positions.
+		/// Tick-length fractions of the ruler depth: the half tick ends at HALF_SIZE, the quarter
+		/// ticks at QUARTER_SIZE. As offsets within a unit, HALF_SIZE places the quarter ticks.
 		/// </summary>
 		private const double HALF_SIZE = 0.25;
 		private const double QUARTER_SIZE = 0.5;
@@ -186,8 +186,8 @@ namespace DYMO.Application.Windows.Controls
 			measurementUnit *= ScaleFactor;
 
 			// Tick offsets within one unit: 0.25, 0.5 and 0.75 of the unit width.
-			double halfMarkingSize = measurementUnit * HALF_SIZE;
-			double quarterMarkingSize = measurementUnit * QUARTER_SIZE;
+			double quarterMarkingSize = measurementUnit * HALF_SIZE;
+			double halfMarkingSize = measurementUnit * QUARTER_SIZE;
 			double threeQuarterMarkingSize = measurementUnit * 0.75;
 
 			double currentOffset = StartOffset;
@@ -209,11 +209,11 @@ namespace DYMO.Application.Windows.Controls
 					// Quarter ticks only for inches; centimetres get just the half tick.
 					if (Units == EMeasurementType.Inches)
 					{
-						drawingContext.DrawLine(markingPen, new Point(currentOffset + halfMarkingSize, ActualHeight), new Point(currentOffset + halfMarkingSize, ActualHeight * QUARTER_SIZE));
+						drawingContext.DrawLine(markingPen, new Point(currentOffset + quarterMarkingSize, ActualHeight), new Point(currentOffset + quarterMarkingSize, ActualHeight * QUARTER_SIZE));
 						drawingContext.DrawLine(markingPen, new Point(currentOffset + threeQuarterMarkingSize, ActualHeight), new Point(currentOffset + threeQuarterMarkingSize, ActualHeight * QUARTER_SIZE));
 					}
 
-					drawingContext.DrawLine(markingPen, new Point(currentOffset + quarterMarkingSize, ActualHeight), new Point(currentOffset + quarterMarkingSize, ActualHeight * HALF_SIZE));
+					drawingContext.DrawLine(markingPen, new Point(currentOffset + halfMarkingSize, ActualHeight), new Point(currentOffset + halfMarkingSize, ActualHeight * HALF_SIZE));
 
 					FormattedText unitNumber = new FormattedText(rulerUnit.ToString(), CultureInfo.CurrentUICulture, FlowDirection.LeftToRight, markingFont, 10, markingPen.Brush);
 					drawingContext.DrawText(unitNumber, new Point(currentOffset + 3, 3));
@@ -245,11 +245,11 @@ namespace DYMO.Application.Windows.Controls
 
 					if (Units == EMeasurementType.Inches)
 					{
-						drawingContext.DrawLine(markingPen, new Point(ActualWidth, currentOffset + halfMarkingSize), new Point(ActualWidth * QUARTER_SIZE, currentOffset + halfMarkingSize));
+						drawingContext.DrawLine(markingPen, new Point(ActualWidth, currentOffset + quarterMarkingSize), new Point(ActualWidth * QUARTER_SIZE, currentOffset + quarterMarkingSize));
 						drawingContext.DrawLine(markingPen, new Point(ActualWidth, currentOffset + threeQuarterMarkingSize), new Point(ActualWidth * QUARTER_SIZE, currentOffset + threeQuarterMarkingSize));
 					}
 
-					drawingContext.DrawLine(markingPen, new Point(ActualWidth, currentOffset + quarterMarkingSize), new Point(ActualWidth * HALF_SIZE, currentOffset + quarterMarkingSize));
+					drawingContext.DrawLine(markingPen, new Point(ActualWidth, currentOffset + halfMarkingSize), new Point(ActualWidth * HALF_SIZE, currentOffset + halfMarkingSize));
 
 					FormattedText unitNumber = new FormattedText(rulerUnit.ToString(), CultureInfo.CurrentUICulture, FlowDirection.LeftToRight, markingFont, 10, markingPen.Brush);
 					// Rotates the label 270 degrees around its anchor so numbers read along the

@@ -22,7 +22,7 @@ namespace DYMO.Application.Windows.Controls
 		public static readonly DependencyProperty TabHeaderTemplateProperty = DependencyProperty.Register("TabHeaderTemplate", typeof(DataTemplate), typeof(VerticalTabControl), new FrameworkPropertyMetadata(null));
 		public static readonly DependencyProperty TabHeaderTemplateSelectorProperty = DependencyProperty.Register("TabHeaderTemplateSelector", typeof(DataTemplateSelector), typeof(VerticalTabControl), new FrameworkPropertyMetadata(null));
 		public static readonly DependencyProperty TabContentTemplateProperty = DependencyProperty.Register("TabContentTemplate", typeof(DataTemplate), typeof(VerticalTabControl), new PropertyMetadata(null));
-		public static readonly DependencyProperty TabContentTemplateSelectorrProperty = DependencyProperty.Register("TabContentTemplateSelector", typeof(DataTemplateSelector), typeof(VerticalTabControl), new FrameworkPropertyMetadata(null));
+		public static readonly DependencyProperty TabContentTemplateSelectorProperty = DependencyProperty.Register("TabContentTemplateSelector", typeof(DataTemplateSelector), typeof(VerticalTabControl), new FrameworkPropertyMetadata(null));
 
 		public EVerticalTabLocation TabLocation
 		{
@@ -106,8 +106,8 @@ namespace DYMO.Application.Windows.Controls
 		}
 		public DataTemplateSelector TabContentTemplateSelector
 		{
-			get { return (DataTemplateSelector)GetValue(TabContentTemplateSelectorrProperty); }
-			set { SetValue(TabContentTemplateSelectorrProperty, value); }
+			get { return (DataTemplateSelector)GetValue(TabContentTemplateSelectorProperty); }
+			set { SetValue(TabContentTemplateSelectorProperty, value); }
 		}
 
 		public VerticalTabControl()

@@ -9,7 +9,7 @@ namespace DYMO.Application.Windows.Misc {
             Mouse.OverrideCursor = Cursors.Wait;
         }
 
-        public void HiedeWaitCursor() {
+        public void HideWaitCursor() {
             Mouse.OverrideCursor = null;
         }
     }

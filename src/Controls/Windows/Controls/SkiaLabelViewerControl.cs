@@ -197,10 +197,10 @@ namespace DYMO.Controls.Windows.Controls
             // cleared meanwhile.
             Dispatcher.BeginInvoke(new Action(() =>
             {
-                var barcodeObject = Label;
-                if (barcodeObject == null)
+                var label = Label;
+                if (label == null)
                     return;
-                BarcodeHelper.UpdateResolutionHint(barcodeObject);
+                BarcodeHelper.UpdateResolutionHint(label);
             }), DispatcherPriority.Normal);
             var scale = new Resolution().Scale;
             var labelSize = GetLabelSize();
