@@ -9,7 +9,7 @@ namespace DYMO.Application.Windows.Controls
     public partial class DYMOStepperControl : UserControl
     {
         public static readonly DependencyProperty MinValueProperty =
-DependencyProperty.Register("MinValue", typeof(int), typeof(DYMOStepperControl), new FrameworkPropertyMetadata((int)0));
+DependencyProperty.Register("MinValue", typeof(int), typeof(DYMOStepperControl), new FrameworkPropertyMetadata(0));
 
         public int MinValue {
             get { return (int)GetValue(MinValueProperty); }
@@ -28,7 +28,7 @@ DependencyProperty.Register("MaxValue", typeof(int), typeof(DYMOStepperControl),
         /// Two-way by default, so a value clamped by OnValueChanged flows back to a bound source.
         /// </summary>
         public static readonly DependencyProperty ValueProperty =
-DependencyProperty.Register("Value", typeof(int), typeof(DYMOStepperControl), new FrameworkPropertyMetadata((int)0, 
+DependencyProperty.Register("Value", typeof(int), typeof(DYMOStepperControl), new FrameworkPropertyMetadata(0, 
    FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnValueChanged));  
      
         /// <summary>

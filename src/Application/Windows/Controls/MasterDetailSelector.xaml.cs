@@ -237,7 +237,7 @@ namespace DYMO.Application.Windows.Controls
 		private void UpdateNoDetailsContent()
 		{
 			MasterItem selectedItem = masterList.SelectedItem as MasterItem;
-			if (selectedItem != null && selectedItem.Items != null && System.Linq.Enumerable.Count(System.Linq.Enumerable.OfType<object>(((MasterItem)masterList.SelectedItem).Items)) == 0)
+			if (selectedItem != null && selectedItem.Items != null && System.Linq.Enumerable.Count(System.Linq.Enumerable.OfType<object>(selectedItem.Items)) == 0)
 			{
 				noDetailsControl.Visibility = Visibility.Visible;
 			}

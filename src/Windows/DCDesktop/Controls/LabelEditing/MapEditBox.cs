@@ -1034,7 +1034,7 @@ namespace DYMO.Windows.DCDesktop.Controls.LabelEditing
                 }
                 
                 //add the new text span
-                var r = CreateMappedInline(span, CaretPosition);
+                CreateMappedInline(span, CaretPosition);
 
                 FormattedText.DisableAutoFitCalculations = false;
 
@@ -1309,11 +1309,6 @@ namespace DYMO.Windows.DCDesktop.Controls.LabelEditing
 
         private void AddInitialRun(Paragraph para)
         {
-            
-            Run run = new Run();
-            //a default
-            TextSpan ts = new TextSpan(String.Empty, new FontInfo("Arial", 24f, new DYMOSolidColorBrush(DYMOColor.Black)), ETextFitMode.None);
-            run.Tag = run;
             para.Inlines.Add(new Run());
         }
 
